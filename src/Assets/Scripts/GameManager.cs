@@ -38,6 +38,27 @@ public class GameManager : MonoBehaviour
         Application.targetFrameRate = 120;
     }
 
+    void OnEnable()
+    {
+        InAppPurchasing.PurchaseCompleted += OnPurchaseCompleted;
+        InAppPurchasing.PurchaseFailed += OnPurchaseFailed;
+        Advertising.RewardedAdCompleted += OnRewardedAdCompleted;
+    }
+
+    void OnDisable()
+    {
+        InAppPurchasing.PurchaseCompleted -= OnPurchaseCompleted;
+        InAppPurchasing.PurchaseFailed -= OnPurchaseFailed;
+        Advertising.RewardedAdCompleted -= OnRewardedAdCompleted;
+    }
+
+    // 광고 보고 이어하기
+    void OnRewardedAdCompleted()
+    {
+        PlayerPrefs.SetInt("UserSeeAds", 1);
+        RewardComplete();
+    }
+
     void OnPurchaseCompleted(IAPProduct product)
     {
         PlayerPrefs.SetInt("UserNoAdsPurchase", 1);

@@ -49,6 +49,16 @@ public class ShoppingManager : MonoBehaviour
         Instance = this;
     }
     #endregion
+
+    void OnEnable()
+    {
+        Advertising.RewardedAdCompleted += rewardComplete;
+    }
+
+    void OnDisable()
+    {
+        Advertising.RewardedAdCompleted -= rewardComplete;
+    }
     
     // Start is called before the first frame update
     void Start()
