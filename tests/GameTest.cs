@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
             probe.Start();
             port = ((IPEndPoint)probe.LocalEndpoint).Port;
         }
+        Directory.CreateDirectory(folder);
         Environment.SetEnvironmentVariable("MATHDUNK_PREFS", Path.Combine(folder, "prefs.txt"));
         Environment.SetEnvironmentVariable("MATHDUNK_SERVER", "http://localhost:" + port + "/");
         Time.timeScale = 1;
