@@ -37,7 +37,6 @@ namespace UnityEngine
         public static float Distance(Vector2 a, Vector2 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => ((Vector3)this).ToString();
     }
 
     public static class Random
@@ -191,7 +190,6 @@ namespace UnityEngine
         public static Vector3 mousePosition;
 
         public static bool GetMouseButtonDown(int button) => down;
-        public static bool GetMouseButton(int button) => held;
         public static bool GetMouseButtonUp(int button) => up;
 
         public static void SetPointer(bool isHeld, Vector3 position)
@@ -208,9 +206,10 @@ namespace UnityEngine
     // 네트워크 없음: 내려받지 않고 빈 글
     public class WWW
     {
-        public readonly string url;
         public string text = string.Empty;
 
-        public WWW(string url) => this.url = url;
+        public WWW(string url)
+        {
+        }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public int GetPersistentEventCount() => listeners.Count;
         public string GetPersistentMethodName(int index) => listeners[index].Method.Name;
-        public Object GetPersistentTarget(int index) => listeners[index].Target as Object;
 
         public void Invoke()
         {
