@@ -52,12 +52,7 @@ public abstract class GameTest : IDisposable
 
     protected void StopServer() => server.Dispose();
 
-    protected static void Launch()
-    {
-        Scenes.Register();
-        Engine.Load("Login");
-        Engine.RunUntilIdle();
-    }
+    protected static void Launch() => Host.Start();
 
     // 새 아이디로 가입 -> Main
     protected static void SignUp(string id)

@@ -29,7 +29,7 @@ namespace UnityEngine
         public static void AddScene(string sceneName, Action build) => builders[sceneName] = build;
 
         public static string sceneName => scene?.name;
-        public static bool busy => pendingScene != null || coroutines.Count > 0;
+        static bool busy => pendingScene != null || coroutines.Count > 0;
 
         // 활성 여부와 상관없이 씬의 모든 오브젝트, 계층 순서
         public static IEnumerable<GameObject> objects => scene == null ? Enumerable.Empty<GameObject>() : scene.roots.ToList().SelectMany(Tree);

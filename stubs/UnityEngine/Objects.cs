@@ -26,7 +26,6 @@ namespace UnityEngine
                     {
                         object value = field.GetValue(component);
                         if (value != null && copies.TryGetValue(value, out object mapped)) field.SetValue(component, mapped);
-                        else if (value is Array array) field.SetValue(component, array.Clone());
                     }
             Engine.Activate(copy);
             return (T)(Object)copy;
