@@ -5,8 +5,9 @@ set -e
 cd "$(dirname "$0")"
 export MATHDUNK_PORT=${MATHDUNK_PORT:-8411}
 export MATHDUNK_SERVER=${MATHDUNK_SERVER:-http://localhost:$MATHDUNK_PORT/}
-dotnet build example -nologo -v q > /tmp/mathdunk-build.log || { cat /tmp/mathdunk-build.log; exit 1; }
-dotnet build stubs/GameServer -nologo -v q > /tmp/mathdunk-build.log || { cat /tmp/mathdunk-build.log; exit 1; }
+for project in example stubs/GameServer; do
+  dotnet build $project -nologo -v q > /tmp/mathdunk-build.log || { cat /tmp/mathdunk-build.log; exit 1; }
+done
 answers() { (exec 3<> "/dev/tcp/127.0.0.1/$MATHDUNK_PORT") 2> /dev/null; }
 if ! answers; then
   dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &

@@ -52,7 +52,7 @@ public static class Host
         }
         catch (Exception e)
         {
-            Console.Error.WriteLine("[error] " + e.GetType().Name + ": " + e.Message);
+            Engine.LogError(e);
         }
     }
 

@@ -130,7 +130,7 @@ namespace UnityEngine
         }
 
         // Unity 처럼 스크립트 예외는 기록하고 계속
-        internal static void LogError(Exception e) => Console.Error.WriteLine("[error] " + e.GetType().Name + ": " + e.Message);
+        public static void LogError(Exception e) => Console.Error.WriteLine("[error] " + e.GetType().Name + ": " + e.Message);
     }
 }
 
