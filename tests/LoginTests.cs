@@ -35,6 +35,10 @@ public class LoginTests : GameTest
         Host.Play("OnClickJoinMain");
         Assert.Equal("Duplicate ID.", TextOf("alertTxt"));
         Assert.Equal("Login", Engine.sceneName);
+        // 남의 아이디로 다시 로그인하지 않음
+        Launch();
+        Assert.Equal("Login", Engine.sceneName);
+        Assert.True(Shown("loginAlert"));
     }
 
     [Fact]
@@ -60,6 +64,10 @@ public class LoginTests : GameTest
         Host.Play("OnClickJoinMain");
         Assert.True(Shown("NetWorkAlert"));
         Assert.Equal("Login", Engine.sceneName);
+        // 다음 실행은 가입 화면부터
+        StartServer();
+        Launch();
+        Assert.True(Shown("loginAlert"));
     }
 
     [Fact]

@@ -193,6 +193,7 @@ public class LoginManager : MonoBehaviour
         if (insertMemberResult == "duplication")
         {
             alertTxt.text = "Duplicate ID.";
+            PlayerPrefs.SetString("UserId", string.Empty);
         }
         else if(insertMemberResult == "Y")
         {
@@ -209,6 +210,7 @@ public class LoginManager : MonoBehaviour
         }
         else
         {
+            PlayerPrefs.SetString("UserId", string.Empty);
             NetWorkAlert.SetActive(true);
         }
 
