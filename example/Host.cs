@@ -77,15 +77,22 @@ public static class Host
     static void Draw(string[] points)
     {
         Vector3 position = default;
-        foreach (string point in points)
+        try
         {
-            string[] xy = point.Split(',');
-            position = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-            Input.SetPointer(true, position);
+            foreach (string point in points)
+            {
+                string[] xy = point.Split(',');
+                position = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+                Input.SetPointer(true, position);
+                Engine.Frame();
+            }
+        }
+        finally
+        {
+            // 잘못된 점이 있어도 누른 포인터는 뗌
+            Input.SetPointer(false, position);
             Engine.Frame();
         }
-        Input.SetPointer(false, position);
-        Engine.Frame();
     }
 
     // 물리 엔진 대신: 날아가는 공이 콜라이더에 들어감 (꺼진 콜라이더는 닿지 않음)

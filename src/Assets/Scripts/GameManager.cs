@@ -411,11 +411,12 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            if (Random.Range(0, 3) == 0)
+            int examType = Random.Range(0, 3);
+            if (examType == 0)
             {
                 this.getExamResultBasketText2Digit_2_2_20to50();
             }
-            else if (Random.Range(0, 3) == 1)
+            else if (examType == 1)
             {
                 this.getExamResultBasketText2_2_Minus_10_49();
             }

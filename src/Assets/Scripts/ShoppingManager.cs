@@ -126,13 +126,12 @@ public class ShoppingManager : MonoBehaviour
 
         if (SelectItemPanel != null)
         {
-            Panel_Content.transform.Find("Item" + (currentSelectedItem)).gameObject.transform.Find("ItemTxt").GetComponent<Text>().text = "OK";
-
             Zalranex_Http.ZalranexHttpCallServlet zalranex = new Zalranex_Http.ZalranexHttpCallServlet();
             string result = zalranex.MATHDUNK_insertUserCharacter(PlayerPrefs.GetString("UserId"), currentSelectedItem,string.Empty);
             
             if(result != "SERVER_ERROR")
             {
+                Panel_Content.transform.Find("Item" + (currentSelectedItem)).gameObject.transform.Find("ItemTxt").GetComponent<Text>().text = "OK";
                 PlayerPrefs.SetInt("UserNowItem", int.Parse(currentSelectedItem));
 
                 for (int temp = 0; temp <= 8; temp++)
