@@ -161,7 +161,6 @@ public class GameManager : MonoBehaviour
             }
             if (ScoreManager.Instance.getCurrentPoint() > PlayerPrefs.GetInt("UserMaxScore"))
             {
-                string sss = ScoreManager.Instance.getCurrentPoint() + "";
                 PlayerPrefs.SetInt("UserMaxScore", ScoreManager.Instance.getCurrentPoint());
             }
 

@@ -49,7 +49,6 @@ public class LoginManager : MonoBehaviour
    
         // 서버에 아이디가 있는지 체크 -> 있으면 로그인 없으면 로그인 페이지
         bool UserInfoReturn = UserInfoSetting();
-        string aa = "and";
         if (userIdStr.Length > 0)
         {
             if (UserInfoReturn)
