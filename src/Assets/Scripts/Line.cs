@@ -7,16 +7,16 @@ public class Line : MonoBehaviour
     public LineRenderer currentLineRenderer;
     public EdgeCollider2D currentEdgeCollider2D;
     List<Vector2> currentPoints;
-    public void UpdateLine(Vector2 mousPos)
+    public void UpdateLine(Vector2 mousePos)
     {
         if(currentPoints == null)
         {
             currentPoints = new List<Vector2>();
-            SetPoints(mousPos);
+            SetPoints(mousePos);
         }
-        else if(Vector2.Distance(currentPoints.Last(), mousPos) > 0.1f)
+        else if(Vector2.Distance(currentPoints.Last(), mousePos) > 0.1f)
         {
-             SetPoints(mousPos);
+             SetPoints(mousePos);
         }
     }
     private void SetPoints(Vector2 point)

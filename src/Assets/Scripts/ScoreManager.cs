@@ -33,7 +33,7 @@ public class ScoreManager : MonoBehaviour
         bestScoreValue = PlayerPrefs.GetInt("UserMaxScore");
         
         UpdateScoreCount();
-        UptadeBestScore();
+        UpdateBestScore();
     }
 
 
@@ -41,7 +41,7 @@ public class ScoreManager : MonoBehaviour
     {
         scoreValue ++;
         UpdateScoreCount();
-        UptadeBestScore();
+        UpdateBestScore();
     }
 
     public void AddDoublePoint()
@@ -51,7 +51,7 @@ public class ScoreManager : MonoBehaviour
 
         scoreValue += 2;
         UpdateScoreCount();
-        UptadeBestScore();
+        UpdateBestScore();
     }
 
     IEnumerator doubleScorePanel()
@@ -71,7 +71,7 @@ public class ScoreManager : MonoBehaviour
         scoreText.text = scoreValue.ToString();
     }
 
-    private void UptadeBestScore()
+    private void UpdateBestScore()
     {
         if( scoreValue > bestScoreValue)
         {

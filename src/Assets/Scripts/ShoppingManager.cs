@@ -228,11 +228,11 @@ public class ShoppingManager : MonoBehaviour
         else
         {
                 int userCurrentCoin = PlayerPrefs.GetInt("UserCoin");
-                int itemAddCoin = 100;
-                int userCureetnTotalCoin = userCurrentCoin - itemAddCoin;
+                int itemDeleteCoin = 100;
+                int userCurrentTotalCoin = userCurrentCoin - itemDeleteCoin;
 
                 // coin is enough
-                if (userCureetnTotalCoin >= 0)
+                if (userCurrentTotalCoin >= 0)
                 {
                 // 서버 처리
                 Zalranex_Http.ZalranexHttpCallServlet zalranex = new Zalranex_Http.ZalranexHttpCallServlet();
@@ -240,12 +240,12 @@ public class ShoppingManager : MonoBehaviour
 
                 if(result != "SERVER_ERROR")
                 {
-                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCureetnTotalCoin + "",string.Empty);
+                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCurrentTotalCoin + "",string.Empty);
 
                     if (resultTwo != "SERVER_ERROR")
                     {
-                        PlayerPrefs.SetInt("UserCoin", userCureetnTotalCoin);
-                        userCoinTxt.text = "coin : " + userCureetnTotalCoin + "";
+                        PlayerPrefs.SetInt("UserCoin", userCurrentTotalCoin);
+                        userCoinTxt.text = "coin : " + userCurrentTotalCoin + "";
                         itemTxt_3.text = "OK";
 
                         PlayerPrefs.SetInt("UserNowItem", 3);
@@ -286,22 +286,22 @@ public class ShoppingManager : MonoBehaviour
         {
             int userCurrentCoin = PlayerPrefs.GetInt("UserCoin");
             int itemDeleteCoin = 100;
-            int userCureetnTotalCoin = userCurrentCoin - itemDeleteCoin;
+            int userCurrentTotalCoin = userCurrentCoin - itemDeleteCoin;
 
             // coin is enough
-            if (userCureetnTotalCoin >= 0)
+            if (userCurrentTotalCoin >= 0)
             {
                 Zalranex_Http.ZalranexHttpCallServlet zalranex = new Zalranex_Http.ZalranexHttpCallServlet();
                 string result = zalranex.MATHDUNK_insertUserCharacter(PlayerPrefs.GetString("UserId"), "4",string.Empty);
 
                 if (result != "SERVER_ERROR")
                 {
-                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCureetnTotalCoin + "",string.Empty);
+                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCurrentTotalCoin + "",string.Empty);
 
                     if (resultTwo != "SERVER_ERROR")
                     {
-                        PlayerPrefs.SetInt("UserCoin", userCureetnTotalCoin);
-                        userCoinTxt.text = "coin : " + userCureetnTotalCoin + "";
+                        PlayerPrefs.SetInt("UserCoin", userCurrentTotalCoin);
+                        userCoinTxt.text = "coin : " + userCurrentTotalCoin + "";
                         itemTxt_4.text = "OK";
 
                         PlayerPrefs.SetInt("UserNowItem", 4);
@@ -341,22 +341,22 @@ public class ShoppingManager : MonoBehaviour
         {
             int userCurrentCoin = PlayerPrefs.GetInt("UserCoin");
             int itemDeleteCoin = 100;
-            int userCureetnTotalCoin = userCurrentCoin - itemDeleteCoin;
+            int userCurrentTotalCoin = userCurrentCoin - itemDeleteCoin;
 
             // coin is enough
-            if (userCureetnTotalCoin >= 0)
+            if (userCurrentTotalCoin >= 0)
             {
                 Zalranex_Http.ZalranexHttpCallServlet zalranex = new Zalranex_Http.ZalranexHttpCallServlet();
                 string result = zalranex.MATHDUNK_insertUserCharacter(PlayerPrefs.GetString("UserId"), "5",string.Empty);
 
                 if (result != "SERVER_ERROR")
                 {
-                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCureetnTotalCoin + "",string.Empty);
+                    string resultTwo = zalranex.MATHDUNK_updateCoinInfo(PlayerPrefs.GetString("UserId"), userCurrentTotalCoin + "",string.Empty);
 
                     if (resultTwo != "SERVER_ERROR")
                     {
-                        PlayerPrefs.SetInt("UserCoin", userCureetnTotalCoin);
-                        userCoinTxt.text = "coin : " + userCureetnTotalCoin + "";
+                        PlayerPrefs.SetInt("UserCoin", userCurrentTotalCoin);
+                        userCoinTxt.text = "coin : " + userCurrentTotalCoin + "";
                         itemTxt_5.text = "OK";
 
                         PlayerPrefs.SetInt("UserNowItem", 5);
